@@ -103,5 +103,38 @@ namespace TorvaLor.Tests
             // both date-times and the project ID: 2 * 352 + 0x12 + 0x34 + 0x56 + 0x78 = 980
             Assert.Equal((byte)(980 % 256), buf[51]);
         }
+
+        [Fact]
+        public void LockPassInfoWritesItsPassTimesAndGroups()
+        {
+            NORRAVIO_LOCK_PASS_INFO rec = new NORRAVIO_LOCK_PASS_INFO();
+            rec.LockIndex = 0x0203;
+            rec.LockLevel = 4;
+            rec.PassTimeGroupNumber = 5;
+            rec.PassOperationTimeNotSet = true;
+            rec.PassValid = 0x0607;
+            rec.ubPassType = 8;
+            rec.PassGlobal.PassStartTime = new M_UNIT_TIME_HHMM(9, 0);
+            rec.PassGlobal.PassStopTime = new M_UNIT_TIME_HHMM(17, 30);
+            rec.boEPGROUP = true;
+            rec.ExpNumberOfGRP = 1;
+            rec.EPGROUP[0].GROUPNUMBER = 3;
+            rec.EPGROUP[0].PASSDATA = 0x40;
+            rec.EPGROUP[15].GROUPNUMBER = 0x10;
+            rec.EPGROUP[15].PASSDATA = 1;
+            rec.ubChecksumOfStruct = rec.CheckSum();
+
+            MemoryStream ms = new MemoryStream();
+            Assert.Equal(75, rec.WriteToMemStream(ref ms));
+
+            byte[] expected = new byte[] { 0x03, 0x02, 4, 5, 1, 0x07, 0x06, 8, 9, 0, 17, 30 }
+                .Concat(new byte[7 * 4])
+                .Concat(new byte[] { 1, 1, 3, 0x40 })
+                .Concat(new byte[14 * 2])
+                .Concat(new byte[] { 0x10, 1, 0xB2 })
+                .ToArray();
+            Assert.Equal(0xB2, rec.ubChecksumOfStruct);
+            Assert.Equal(expected, ms.ToArray());
+        }
     }
 }

@@ -241,7 +241,7 @@ namespace TorvaLor
 			FileInfo[] names = null;
 			try 
 			{
-				dirname = dirname.TrimEnd('\\') + "\\";
+				dirname = dirname.TrimEnd('\\') + Path.DirectorySeparatorChar;
 				DirectoryInfo dir = new DirectoryInfo(dirname);
 				SearchOption searchOption = subDirectories ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly;
 				names = dir.GetFiles(searchPattern, searchOption);
@@ -256,7 +256,7 @@ namespace TorvaLor
 		{
 			try 
 			{
-				dirname = dirname.TrimEnd('\\') + "\\";
+				dirname = dirname.TrimEnd('\\') + Path.DirectorySeparatorChar;
 				DirectoryInfo dir = new DirectoryInfo(dirname);
 				return dir.Exists;
 			}

@@ -18,7 +18,7 @@ namespace TorvaLor
             /// </summary>
             public static string AppDataDirectory
             {
-                get { return Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\SAFLOK"; }
+                get { return System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "SAFLOK"); }
             }
 
             /// <summary>
@@ -26,7 +26,7 @@ namespace TorvaLor
             /// </summary>
             public static string CfgFileDirectory
             {
-                get { return Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\SAFLOK\CONFIG"; }
+                get { return System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "SAFLOK", "CONFIG"); }
             }
 
             /// <summary>
@@ -34,7 +34,7 @@ namespace TorvaLor
             /// </summary>
             public static string AuditFileDirectory
             {
-                get { return Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\SAFLOK\AUDITS"; }
+                get { return System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "SAFLOK", "AUDITS"); }
             }
         }
 

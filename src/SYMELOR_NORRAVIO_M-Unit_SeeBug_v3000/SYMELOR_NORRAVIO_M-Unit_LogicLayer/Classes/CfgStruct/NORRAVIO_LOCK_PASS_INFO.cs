@@ -44,6 +44,10 @@ namespace TorvaLor
 			boEPGROUP = false;
 			ExpNumberOfGRP = 0;
 			EPGROUP = new NORRAVIO_EPASS_GRP[EPGROUPSize];
+			for (int i = 0; i < EPGROUPSize; i++)
+			{
+				EPGROUP[i] = new NORRAVIO_EPASS_GRP();
+			}
 			ubChecksumOfStruct = 0;
 		}
 

@@ -48,6 +48,7 @@ namespace TorvaLor.Tests
             rec.levelInfo[0].passLevelEnabled = true;
             rec.levelInfo[0].keyMasteringNumber = 0x1234;
             rec.levelInfo[29].lockLevel = 7;
+            rec.bGoToRelayFlag = 1;
             rec.ubChecksumOfStruct = rec.CheckSum();
 
             MemoryStream ms = new MemoryStream();
@@ -55,9 +56,9 @@ namespace TorvaLor.Tests
 
             byte[] expected = new byte[] { (byte)'L', (byte)'H', 0x04, 0x03, 0x02, 0x01, 1, 2, 1, 1, 0x34, 0x12 }
                 .Concat(new byte[28 * 4])
-                .Concat(new byte[] { 7, 0, 0, 0, 0, 0, 0, 0, 0xF0 })
+                .Concat(new byte[] { 7, 0, 0, 0, 1, 0, 0, 0, 0xF1 })
                 .ToArray();
-            Assert.Equal(0xF0, rec.ubChecksumOfStruct);
+            Assert.Equal(0xF1, rec.ubChecksumOfStruct);
             Assert.Equal(expected, ms.ToArray());
         }
 

@@ -67,6 +67,18 @@ namespace TorvaLor.Tests
         }
 
         [Fact]
+        public void AFailedCopyKeepsTheDestinationThatWasThere()
+        {
+            File.WriteAllText(dest, "old");
+
+            Assert.Throws<IOException>(() => new FileUtilities().CopyFile(source, dest, FileUtilities.CopyFileOptions.FailIfDestinationExists));
+            Assert.Equal("old", File.ReadAllText(dest));
+
+            Assert.Throws<IOException>(() => new FileUtilities().CopyFile(Path.Combine(dir, "missing.lcf"), dest));
+            Assert.Equal("old", File.ReadAllText(dest));
+        }
+
+        [Fact]
         public void DeleteFileRemovesAFile()
         {
             Assert.True(FileUtilities.DeleteFile(source));

@@ -100,6 +100,24 @@ namespace TorvaLor.Tests
         }
 
         [Fact]
+        public void WriteWithProgressOutputEndsWithTheErrorOfAFailedWrite()
+        {
+            List<FileActionEnum> states = new List<FileActionEnum>();
+            FileUtilities fu = new FileUtilities();
+            fu.FileActionEvent += (state, total, done, msg) =>
+            {
+                states.Add((FileActionEnum)state);
+                return FileActionEnum.Ready;
+            };
+
+            // a stream over an array, whose buffer the write loop cannot get
+            fu.WriteFileFromMemStreamWithProgressOutput(new MemoryStream(new byte[100]), Path.Combine(dir, "out.lcf"));
+
+            Assert.Equal(new[] { FileActionEnum.Ready, FileActionEnum.ERROR }, states);
+            Assert.Equal(FileActionEnum.ERROR, fu.State);
+        }
+
+        [Fact]
         public void DeleteFilesWithoutAnEventDeletesAtOnce()
         {
             FileInfo[] files = Files(3);
@@ -228,6 +246,10 @@ namespace TorvaLor.Tests
             Assert.Equal(data, fu.LoadFromFile(file, -1));
             Assert.Equal(data[..20], fu.LoadFromFile(file, 20));
             Assert.Empty(fu.LoadFromFile(file, 51));
+
+            File.SetAttributes(file, FileAttributes.ReadOnly);
+            Assert.Equal(data, fu.LoadFromFile(file, -1));
+            File.SetAttributes(file, FileAttributes.Normal);
         }
 
         [Fact]

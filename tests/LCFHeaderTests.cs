@@ -51,6 +51,24 @@ namespace TorvaLor.Tests
             Assert.Equal(82, llLCFHeader.MinimumLcfHeaderSize());
             Assert.Equal(llLCFHeader.MinimumLcfHeaderSize(), new FileInfo(file).Length);
             Assert.Equal(0, new llLCFHeader().LoadFromFile(file));
+
+            // a configuration file that may only be read
+            File.SetAttributes(file, FileAttributes.ReadOnly);
+            Assert.Equal(0, new llLCFHeader().LoadFromFile(file));
+            File.SetAttributes(file, FileAttributes.Normal);
+        }
+
+        [Fact]
+        public void ADefaultConfigurationWritesItsZeroDatesAndLoadsBack()
+        {
+            NORRAVIO_CONFIGURATION cfg = new NORRAVIO_CONFIGURATION();
+            cfg.fileHeader.ubChecksumOfStruct = cfg.fileHeader.CheckSum();
+            cfg.NorravioConfig.ubChecksumOfStruct = cfg.NorravioConfig.CheckSum();
+
+            MemoryStream ms = new MemoryStream();
+            Assert.Equal(82, cfg.WriteToMemStream(ref ms));
+            byte[] buf = ms.ToArray();
+            Assert.Equal(0, new llLCFHeader().LoadFromBuffer(ref buf));
         }
 
         [Fact]

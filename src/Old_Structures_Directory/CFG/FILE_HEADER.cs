@@ -24,6 +24,8 @@ namespace TorvaLor
 
         public FILE_HEADER() : base()
         {
+            this.dateOfFile = new M_UNIT_DATE();
+            this.timeOfFile = new M_UNIT_TIME_HHMMSS();
             this.ubUnused = new byte[ubUnusedLen];
             for (int i = 0; i < ubUnusedLen; i++)
             {

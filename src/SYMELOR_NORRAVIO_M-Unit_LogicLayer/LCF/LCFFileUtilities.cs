@@ -82,9 +82,9 @@ namespace TorvaLor
                 // Get Exception
                 Win32Exception winEx = new Win32Exception();
 
-                // Try and Delete File first
-                bool bRetry = false;
-                try
+                // Try and Delete File first, unless the source is missing or the destination is to be kept
+                bool bRetry = !source.Exists || (_options & CopyFileOptions.FailIfDestinationExists) != 0;
+                if (!bRetry) try
                 {
                     bRetry = !DeleteFile(destination.FullName);
                     // Try Retry if Delete Was successful
@@ -164,6 +164,7 @@ namespace TorvaLor
                     {
                         State = FileActionEnum.ERROR;
                         FileActionEvent(State, 100, totalpct, ex.Message);
+                        return;
                     }
                     else
                         throw ex;
@@ -227,7 +228,7 @@ namespace TorvaLor
 
 				foreach (DriveInfo d in di)
 				{
-					if (d.Name == driveLetter)
+					if (string.Equals(d.Name.TrimEnd('\\'), driveLetter.TrimEnd('\\'), StringComparison.OrdinalIgnoreCase))
 						return d.TotalSize;
 				}
 			} 
@@ -350,7 +351,7 @@ namespace TorvaLor
 		{
             int wantedLen;
 			
-            FileStream fs = new FileStream(file, FileMode.Open, FileAccess.ReadWrite);
+            FileStream fs = new FileStream(file, FileMode.Open, FileAccess.Read);
 			if (maxLength == -1 || maxLength == 0 )
 				wantedLen = (int) fs.Length;
 			else

@@ -20,7 +20,7 @@ namespace TorvaLor
         {
             int wantedLen;
 
-            System.IO.FileStream fs = new System.IO.FileStream(file, System.IO.FileMode.Open, System.IO.FileAccess.ReadWrite);
+            System.IO.FileStream fs = new System.IO.FileStream(file, System.IO.FileMode.Open, System.IO.FileAccess.Read);
             if (maxLength == -1 || maxLength == 0)
                 wantedLen = (int)fs.Length;
             else

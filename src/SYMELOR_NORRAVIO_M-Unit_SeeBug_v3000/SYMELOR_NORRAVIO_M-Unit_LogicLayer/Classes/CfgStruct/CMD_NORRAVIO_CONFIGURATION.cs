@@ -29,6 +29,9 @@ namespace TorvaLor
 
 		public CMD_NORRAVIO_CONFIGURATION():base()
 		{
+			dtDateTime = new M_UNIT_DATETIME();
+			Dst = new M_UNIT_DST();
+			expirationDate = new M_UNIT_DATETIME();
 			ubUnused = new byte[1];
 		}
 

@@ -72,6 +72,7 @@ namespace TorvaLor
 				bChecksum += this.levelInfo[loopCounter].CheckSum();
 			}
 
+			bChecksum += this.bGoToRelayFlag;
 			bChecksum += CheckSum(this.ubUnused);
 			return bChecksum;
 		}

@@ -19,6 +19,9 @@ namespace TorvaLor
 
      public NORRAVIO_CONFIGURATION()
          : base()
-     { }
+     {
+         fileHeader = new FILE_HEADER();
+         NorravioConfig = new CMD_NORRAVIO_CONFIGURATION();
+     }
 	}
 }

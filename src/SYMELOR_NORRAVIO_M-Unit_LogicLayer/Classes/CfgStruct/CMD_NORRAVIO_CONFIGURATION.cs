@@ -32,7 +32,7 @@ namespace TorvaLor
 			dtDateTime = new M_UNIT_DATETIME();
 			Dst = new M_UNIT_DST();
 			expirationDate = new M_UNIT_DATETIME();
-			ubUnused = new byte[1];
+			ubUnused = new byte[NumberOfUnusedBuyes];
 		}
 
 		public byte CheckSum()

@@ -69,10 +69,7 @@ namespace TorvaLor
                     int j = 0;
                     for (int i = 0; i < strVal.Length; i++, j++)
                     {
-                        char cTmp = strVal[i];
-                        byte bTmp = System.Convert.ToByte(cTmp);
-
-                        ByteArray[j] = bTmp;
+                        ByteArray[j] = System.Convert.ToByte(strVal[i]);
                     }
                     for (; j <= ByteArray.Length - 1; j++)
                     {
@@ -104,10 +101,7 @@ namespace TorvaLor
 
                     for (; i >= 0; i--, j--)
                     {
-                        char cTmp = strVal[i];
-                        byte bTmp = System.Convert.ToByte(cTmp);
-
-                        ByteArray[j] = bTmp;
+                        ByteArray[j] = System.Convert.ToByte(strVal[i]);
                     }
                     for (; j >= 0; j--)
                     {

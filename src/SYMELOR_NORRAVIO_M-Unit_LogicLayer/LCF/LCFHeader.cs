@@ -59,7 +59,6 @@ namespace TorvaLor
             }
             int offset = 0;
 
-            int iTotalLCFFileSize = 0;
             LCFHeader.Header = new boLCFHeader.FILE_HEADER(ref buf, offset);
 
             // Calculate Checksums of File read from LCF file and compare against LCF File Checksum

@@ -32,10 +32,8 @@ namespace TorvaLor
 			bCheksumValue += Month;
 			bCheksumValue += Day;
 
-			byte bTmp = Convert.ToByte(Year / 256);
-			bCheksumValue += bTmp;
-			bTmp = Convert.ToByte(Year % 256);
-			bCheksumValue += bTmp;
+			bCheksumValue += Convert.ToByte(Year / 256);
+			bCheksumValue += Convert.ToByte(Year % 256);
 
 			return bCheksumValue;
 		}

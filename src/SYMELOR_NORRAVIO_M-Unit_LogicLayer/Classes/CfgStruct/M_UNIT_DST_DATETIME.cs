@@ -30,7 +30,6 @@ namespace TorvaLor
 			ubChecksum += DOW;
 			ubChecksum += Day;
 			ubChecksum += Hour;
-			ubChecksum = ubChecksum;
 
 			return ubChecksum;
 		}

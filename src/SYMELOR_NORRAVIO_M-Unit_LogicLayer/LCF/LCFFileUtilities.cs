@@ -232,7 +232,7 @@ namespace TorvaLor
 						return d.TotalSize;
 				}
 			} 
-			catch (DriveNotFoundException de) {}
+			catch (DriveNotFoundException) {}
 
 			return 0;
 		}
@@ -287,7 +287,7 @@ namespace TorvaLor
         private void DeleteFilesThread()
         {
 
-            long maxPct = Convert.ToInt64(FileList.Length);
+            long maxPct = FileList.Length;
             long Pct = 0;
             try
             {
@@ -314,7 +314,7 @@ namespace TorvaLor
 
         public void DeleteFilesWithProgress(FileInfo[] fileNames)
         {
-            long maxPct = Convert.ToInt64(fileNames.Length);
+            long maxPct = fileNames.Length;
             long Pct = 0;
             try
             {
@@ -451,8 +451,8 @@ namespace TorvaLor
             {
                 return (int)
                     _callback(_state,
-                    (long)totalFileSize,
-                    (long)totalBytesTransferred,
+                    totalFileSize,
+                    totalBytesTransferred,
                     "");
             }
         }

@@ -83,23 +83,23 @@ namespace TorvaLor
                 Win32Exception winEx = new Win32Exception();
 
                 // Try and Delete File first, unless the source is missing or the destination is to be kept
-                bool bRetry = !source.Exists || (_options & CopyFileOptions.FailIfDestinationExists) != 0;
-                if (!bRetry) try
+                bool bRetryFailed = !source.Exists || (_options & CopyFileOptions.FailIfDestinationExists) != 0;
+                if (!bRetryFailed) try
                 {
-                    bRetry = !DeleteFile(destination.FullName);
+                    bRetryFailed = !DeleteFile(destination.FullName);
                     // Try Retry if Delete Was successful
-                    if (!bRetry)
+                    if (!bRetryFailed)
                     {
-                        bRetry = !CopyFileEx(source.FullName, destination.FullName, fpr, IntPtr.Zero, ref cancel, (int)_options);
+                        bRetryFailed = !CopyFileEx(source.FullName, destination.FullName, fpr, IntPtr.Zero, ref cancel, (int)_options);
                     }
                 }
                 catch
                 {
-                    bRetry = true;
+                    bRetryFailed = true;
                 }
 
                 // Error Retry Copy
-                if (bRetry)
+                if (bRetryFailed)
                 {
                     throw new IOException("An error occurred while trying to write to the device: " + winEx.Message);
                 }
